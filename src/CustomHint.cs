@@ -40,8 +40,8 @@ public class CustomHint : MonoBehaviour, IGameLifecycle
     }
     public void ShowHint(string hint)
     {
-        // Stops any hide loop from an earlier hint before this one starts its own.
-        StopAllCoroutines();
+        // Hides an earlier hint, its hide loop and countdown, before this one starts its own.
+        HideHint();
         // Parts are split on '/'. For example, "Press/e/to open" gives text, the E key icon, text.
         // There is one icon slot, so the last key part wins.
         string[] words = hint.Split('/');
@@ -78,7 +78,7 @@ public class CustomHint : MonoBehaviour, IGameLifecycle
     /// </summary>
     public void ShowHint(string hint, float time)
     {
-        StopAllCoroutines();
+        HideHint();
         string[] words = hint.Split('/');
         foreach (string s in words)
         {

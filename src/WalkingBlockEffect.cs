@@ -14,7 +14,7 @@ public class WalkingBlockEffect : MonoBehaviour {
 	private Color temp;
 
 
-	void Start () {
+	void Awake () {
 		// Expects MeshRenderers on children 0 and 1. Both take the first child's colour.
 		mr1 = this.transform.GetChild(0).GetComponent<MeshRenderer>();
 		mr2 = this.transform.GetChild(1).GetComponent<MeshRenderer>();
