@@ -134,11 +134,13 @@ public class HazardTests
     public void ChaserTurnsToAPlayerInRangeAndViewAndMoves(float x, float z, float followDistance, bool chases)
     {
         Host.Reset(null, "scene");
-        Player().transform.position = At(x, z);
+        Player().transform.position = At(x, z) + Vector3.up;
         BotMovement chaser = Chaser(followDistance, 20);
         Run.For(1);
         Assert.True(chaser.transform.FindChild("Range").localScale == new Vector3(followDistance * 2, followDistance * 2, 1));
-        Assert.Equal(chases ? 14.036f : 0, chaser.transform.rotation.eulerAngles.y, 2);
+        Vector3 turn = chaser.transform.rotation.eulerAngles;
+        Assert.Equal(0, turn.x, 3);
+        Assert.Equal(chases ? 14.036f : 0, turn.y, 2);
         Assert.Equal(chases ? 0.97f : 0, Vector3.Distance(chaser.transform.position, At(0, 0)), 1);
     }
 
