@@ -56,6 +56,7 @@ public class LevelFlowTests
         Host.Axis("Vertical", 1);
         Run.For(0.6f);
         Assert.True(door.isPlaying && door["door"].speed < 0);
+        // Back into the cabin and out again: the doors stay as they are.
         Host.Axis("Vertical", 0);
         Run.For(0.6f);
         Host.Axis("Vertical", -1);
