@@ -47,7 +47,7 @@ public static class Example
     public static void BuildLevel(int index)
     {
         loads++;
-        Make("GameManager", null, Vector3.zero).AddComponent<GameManager>().gameObject.SetActive(true);
+        new GameObject("GameManager").AddComponent<GameManager>();
         Player();
         Hud();
         Floor();
