@@ -76,6 +76,11 @@ public class ElevatorController : Interactive
         }
 
     }
+    void OnCollisionExit(Collision col)
+    {
+        // Stepping off restarts the count, so the doors wait a full timeToClose from the return.
+        if (col.collider.CompareTag("Player")) currentTime = 0;
+    }
     void CloseTheDoors()
     {
         // Acts only while open, so later collision frames after closing do nothing.

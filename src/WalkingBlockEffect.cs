@@ -68,6 +68,7 @@ public class WalkingBlockEffect : MonoBehaviour {
 	void OnCollisionEnter(Collision col){
 		if(col.collider.CompareTag("Player")){
 			activated = true;
+			disappear = false;
 			t = Time.time + timeToAppear;
 			T = Time.time + idleTime;
 			appear = true;

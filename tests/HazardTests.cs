@@ -48,7 +48,12 @@ public class HazardTests
         Assert.True(Alpha(block) > 0.95f && Covered(9, -1));
         Run.For(0.4f);
         Assert.True(Alpha(block) < 0.7f && block.ComparePosition(new Vector3(3, 0, -1)));
-        Run.For(0.6f);
+        // Touched again while fading out: it fades back in, and out once the player steps on.
+        player.position = At(3, -1);
+        Run.For(0.3f);
+        Assert.True(Alpha(block) > 0.95f);
+        player.position = At(4, -1);
+        Run.For(1.2f);
         Assert.True(Alpha(block) < 0.05f);
     }
 

@@ -75,6 +75,13 @@ public class LevelFlowTests
         end.transform.rotation = Quaternion.Euler(0, 90, 0);
         WalkToElevatorAndOpen();
         Assert.True(end.door.GetComponent<Animation>().isPlaying);
+        // Out and in again: the doors wait a full second from the return.
+        Run.For(0.5f);
+        Host.Axis("Vertical", -1);
+        Run.For(0.4f);
+        Host.Axis("Vertical", 1);
+        Run.For(0.4f);
+        Host.Axis("Vertical", 0);
         Player.rotation = Quaternion.Euler(0, 30, 0);
         Player.GetChild(0).localEulerAngles = new Vector3(15, 0, 0);
         Run.For(1.2f);

@@ -23,7 +23,6 @@ namespace UnityEngine
         internal static HashSet<string> pressed = new HashSet<string>();
         internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetButtonDown(string buttonName) => pressed.Contains(buttonName);
         public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
