@@ -53,7 +53,7 @@ public class HazardTests
         Run.For(0.3f);
         Assert.True(Alpha(block) > 0.95f);
         player.position = At(4, -1);
-        Run.For(1.2f);
+        Run.For(1.1f);
         Assert.True(Alpha(block) < 0.05f);
     }
 
