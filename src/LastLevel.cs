@@ -28,7 +28,7 @@ public class LastLevel : MonoBehaviour
 
     IEnumerator Wait()
     {
-        yield return new WaitForSeconds((float)10);
+        yield return new WaitForSeconds(10f);
         fade = true;
         animation.Play();
         StopAllCoroutines();
@@ -56,7 +56,7 @@ public class LastLevel : MonoBehaviour
             CustomHint.Instance.ShowHint("Or are you?",4.5f);
             // Starting at the end with speed -0.5 replays the fade backwards, taking twice the
             // clip length.
-            animation["backgroundFade"].speed = (float)-0.5;
+            animation["backgroundFade"].speed = -0.5f;
             animation["backgroundFade"].time = animation["backgroundFade"].length;
             animation.Play();
             // Must run before enabling the second camera, or the lookup could find it.
