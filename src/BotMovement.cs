@@ -77,8 +77,7 @@ public class BotMovement : MonoBehaviour {
     {
         // The player is flattened to the bot's height, so only the horizontal angle counts.
         Vector3 direction = new Vector3(player.position.x, transform.position.y, player.position.z);
-        float angle = Vector3.Angle(direction - transform.position, transform.forward);
-        return angle;
+        return Vector3.Angle(direction - transform.position, transform.forward);
     }
 
     bool IsPlayerInFieldOfView()

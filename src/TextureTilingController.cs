@@ -23,13 +23,11 @@ public class TextureTilingController : MonoBehaviour {
     public void UpdateTiling()
     {
         GetComponent<Renderer>().material.SetTexture("_MainTex", texture);
-        float scaleX = 1;
-        float scaleZ = 1;
         // Tiling is (scale.x / (aspect * textureToMeshZ), scale.y / textureToMeshZ). For example,
         // a 256x128 texture on scale (4, 2) with textureToMeshZ 1 gives (2, 2).
-        float aspectRatio = (float)texture.width / (float)texture.height;
+        float aspectRatio = (float)texture.width / texture.height;
         float textureScaling = aspectRatio * textureToMeshZ;
-        GetComponent<Renderer>().material.mainTextureScale = new Vector2(scaleX * gameObject.transform.lossyScale.x / textureScaling, scaleZ * gameObject.transform.lossyScale.y / textureToMeshZ);
+        GetComponent<Renderer>().material.mainTextureScale = new Vector2(gameObject.transform.lossyScale.x / textureScaling, gameObject.transform.lossyScale.y / textureToMeshZ);
         
        
     }
