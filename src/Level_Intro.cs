@@ -21,7 +21,7 @@ public class Level_Intro : MonoBehaviour
     public PlayerController player;
     AudioSource audioSource;
     bool playing;
-    float t;
+    float nextPromptTime;
     bool levelStarted;
 
     enum levelSection { action, walking, waiting };
@@ -61,13 +61,13 @@ public class Level_Intro : MonoBehaviour
                     // ending at 10 s lets the next play at 12.5 s.
                     if (playing && audioSource.isPlaying == false)
                     {
-                        if (t < Time.time)
+                        if (nextPromptTime < Time.time)
                         {
-                            t = Time.time + 2.5f;
+                            nextPromptTime = Time.time + 2.5f;
                             playing = false;
                         }
                     }
-                    else if (playing == false && t <= Time.time)
+                    else if (playing == false && nextPromptTime <= Time.time)
                     {
                         // Every prompt but the last is played once and removed. The last stays in
                         // the list and repeats, with the key hint shown. The list must hold at

@@ -5,40 +5,40 @@ using UnityEngine;
 /// idleTime.
 /// </summary>
 public class WalkingBlockEffect : MonoBehaviour {
-	private float t, T;
+	private float fadeEndTime, idleEndTime;
 	private bool activated, appear, disappear, performingAction;
 	private MeshRenderer mr1, mr2;
 	private float timeToAppear = 0.1f;
 	private float timeToDisappear = 0.75f;
 	private float idleTime = 0.2f;
-	private Color temp;
+	private Color baseColor;
 
 
 	void Awake () {
 		// Expects MeshRenderers on children 0 and 1. Both take the first child's colour.
 		mr1 = this.transform.GetChild(0).GetComponent<MeshRenderer>();
 		mr2 = this.transform.GetChild(1).GetComponent<MeshRenderer>();
-        temp = mr1.material.color;
+        baseColor = mr1.material.color;
         SetTextureAlpha(0);
 	}
 	
 	void Update () {
 		if(appear){
 			performingAction = true;
-            if (Time.time <= t)
+            if (Time.time <= fadeEndTime)
             {
                 // The third Lerp argument is time remaining. With 0.1 s it starts at alpha 0.9 and
                 // ends at 1; fading out runs from 0.75 down toward 0.
-                SetTextureAlpha(Mathf.Lerp(1, 0, t - Time.time));
+                SetTextureAlpha(Mathf.Lerp(1, 0, fadeEndTime - Time.time));
             }
             else
                 appear = false;		
 		}
 		else if(disappear) {
 			performingAction = true;
-            if (Time.time <= t)
+            if (Time.time <= fadeEndTime)
             {
-                SetTextureAlpha(Mathf.Lerp(0, 1, t - Time.time));
+                SetTextureAlpha(Mathf.Lerp(0, 1, fadeEndTime - Time.time));
             }
             else
             {
@@ -49,11 +49,11 @@ public class WalkingBlockEffect : MonoBehaviour {
             }
 		}
 		else {
-			// OnCollisionStay keeps pushing T ahead, so the fade-out starts only after 0.2 s
-			// without contact.
-			if(activated && T <= Time.time){
+			// OnCollisionStay keeps pushing idleEndTime ahead, so the fade-out starts only after
+			// 0.2 s without contact.
+			if(activated && idleEndTime <= Time.time){
 				disappear = true;
-				t = Time.time + timeToDisappear;
+				fadeEndTime = Time.time + timeToDisappear;
 			}
 			performingAction = false;
 		}
@@ -61,23 +61,23 @@ public class WalkingBlockEffect : MonoBehaviour {
 
     private void SetTextureAlpha(float a)
     {
-        mr1.material.color = new Color(temp.r, temp.g, temp.b, a);
-        mr2.material.color = new Color(temp.r, temp.g, temp.b, a);
+        mr1.material.color = new Color(baseColor.r, baseColor.g, baseColor.b, a);
+        mr2.material.color = new Color(baseColor.r, baseColor.g, baseColor.b, a);
     }
 
 	void OnCollisionEnter(Collision col){
 		if(col.collider.CompareTag("Player")){
 			activated = true;
 			disappear = false;
-			t = Time.time + timeToAppear;
-			T = Time.time + idleTime;
+			fadeEndTime = Time.time + timeToAppear;
+			idleEndTime = Time.time + idleTime;
 			appear = true;
         }
 	}
 
 	void OnCollisionStay(Collision col){
 		if(col.collider.CompareTag("Player")){
-			T = Time.time + idleTime;
+			idleEndTime = Time.time + idleTime;
 		}
 	}
 
