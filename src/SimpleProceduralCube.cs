@@ -58,22 +58,22 @@ public class SimpleProceduralCube : MonoBehaviour
         //to be added in a clockwise order.
         //There are two triangles for each side (6 sides) so there will be
         //12 triangles in the triangles array
-        int NoTsides = 6;
+        int faceCount = 6;
         List<int> triangles = new List<int>();
         List<Vector2> uvvertices = new List<Vector2> ();
             
-        for (int i = 0; i < NoTsides; i++)
+        for (int i = 0; i < faceCount; i++)
         {
             // Face i owns vertices i*4 .. i*4+3; for example, Back is face 2 and uses vertices 8
             // to 11.
-            int faceVertexCount = i * 4; //0, 4, 8, 12, 16, 20
+            int firstVertex = i * 4; //0, 4, 8, 12, 16, 20
             // Each quad is split along its corner 0 to corner 2 diagonal into (0,2,1) and (0,3,2).
-            triangles.Add(0 + faceVertexCount);
-            triangles.Add(2 + faceVertexCount);
-            triangles.Add(1 + faceVertexCount);
-            triangles.Add(0 + faceVertexCount);
-            triangles.Add(3 + faceVertexCount);
-            triangles.Add(2 + faceVertexCount);
+            triangles.Add(0 + firstVertex);
+            triangles.Add(2 + firstVertex);
+            triangles.Add(1 + firstVertex);
+            triangles.Add(0 + firstVertex);
+            triangles.Add(3 + firstVertex);
+            triangles.Add(2 + firstVertex);
 
             // UV corners follow each face's vertex order (bottom-left, bottom-right, top-right,
             // top-left), so the whole texture lands on every face.
