@@ -87,11 +87,11 @@ public class ElevatorController : Interactive
         if (open == true)
         {
             Action();
-            StartCoroutine(ActivateGUI());
+            StartCoroutine(LeaveWhenDoorsClosed());
         }
     }
 
-    IEnumerator ActivateGUI()
+    IEnumerator LeaveWhenDoorsClosed()
     {
         yield return new WaitForEndOfFrame();
         // Re-checks each frame until the door animation ends, then leaves the scene.
@@ -127,7 +127,7 @@ public class ElevatorController : Interactive
         }
         else
         {
-            StartCoroutine(ActivateGUI());
+            StartCoroutine(LeaveWhenDoorsClosed());
         }
         
     }
